@@ -728,7 +728,7 @@ public class MonsterScript : MonoBehaviour
     public void AddLaserAngle(float spd, float angle)
     {
         // Turns the shorter way round: increases when the target is ahead by at most 180 degrees,
-        // otherwise decreases. The angle itself is not wrapped to 0 to 360.
+        // otherwise decreases. The angle is kept within 0 to 360.
         if(angle> laser.angle && angle-laser.angle <= 180)
         {
             laser.angle += Time.deltaTime*spd;
@@ -737,6 +737,14 @@ public class MonsterScript : MonoBehaviour
         {
             laser.angle -= Time.deltaTime * spd;
         }        
+        if (laser.angle < 0)
+        {
+            laser.angle += 360;
+        }
+        else if (laser.angle >= 360)
+        {
+            laser.angle -= 360;
+        }
     }
     public void KnockBackMethod(Vector3 dir,float knockbacktimerx)
     {

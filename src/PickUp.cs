@@ -20,11 +20,10 @@ public class PickUp : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        // The cost is paid before checking whether anything can be gained.
+        // The cost is paid only when something is gained.
         if (other.gameObject.tag == "Player" && other.GetComponent<playerscript>().coins >= cost)
         {
             
-            other.GetComponent<playerscript>().coins -= cost;
             for (int i = 0; i < keygain; i++)
             {
                 // Each unit is added only while below the cap, so surplus is lost and the pickup
@@ -61,9 +60,10 @@ public class PickUp : MonoBehaviour
                     gained = true;
                 }
             }
-            // If nothing was gained the pickup stays, but any cost already taken is not refunded.
+            // If nothing was gained the pickup stays and nothing is paid.
             if (gained)
             {
+                other.GetComponent<playerscript>().coins -= cost;
 
                 Destroy(this.gameObject);
             }

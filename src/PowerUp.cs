@@ -220,9 +220,9 @@ public class PowerUp : MonoBehaviour
                 }
                 Destroy(gameObject);
             }
-            // Copies the changed stats onto the main arrow pool only. The second pool keeps its
-            // old values.
+            // Copies the changed stats onto both arrow pools.
             ps.StatReset();
+            ps.StatReset2();
             }
             else if(activeitem){
                 // Active items are free and ignore cost. ChangePower drops the item the player

@@ -129,4 +129,21 @@ public class MonsterTests
             Assert.DoesNotContain(archer.bulletobj, b => b.activeSelf);
         }
     }
+
+    [Fact]
+    public void LaserTurnsAcrossZeroAndSettlesOnItsAim()
+    {
+        Begin(3);
+        RoomManager room = Room(4);
+        Enter(room);
+        MonsterScript boss = Monsters(room)[0];
+        boss.attack1 = boss.attack2 = false;
+        foreach (var (from, to) in new[] { (0f, 300f), (10f, 350f) })
+        {
+            boss.laser.angle = from;
+            boss.laserangle = to;
+            Wait(100);
+            Assert.Equal((int)to, (int)boss.laser.angle);
+        }
+    }
 }

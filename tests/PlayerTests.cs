@@ -61,10 +61,60 @@ public class PlayerTests
         Wait(100);
         Assert.Equal(room.transform.position.y + (ps.transform.position.y - room.transform.position.y) / 3, Camera.main.transform.position.y, 2);
 
+    }
+
+    [Fact]
+    public void HitsTakeShieldsFirstThenHealthAndDeathEndsTheRunUntilNewgame()
+    {
+        Begin(3);
+        RoomManager special = Room(5);
+        Enter(special);
+        Vector3 spikes = special.transform.position + new Vector3(6, -3, 0);
+        ps.shieldhp = 1;
+        ps.invincibletimer = 2;
+        foreach (var (frames, shield, health) in new[] { (1, 0, 6), (10, 0, 6), (60, 0, 5) })
+        {
+            Wait(frames);
+            ps.transform.position = spikes;
+            Wait(1);
+            Assert.Equal((shield, health), (ps.shieldhp, ps.health));
+            ps.transform.position = spikes + new Vector3(0, 2, 0);
+            Wait(1);
+        }
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter stderr = System.Console.Error;
+        System.Console.SetError(log);
+        ps.health = 1;
+        Wait(60);
+        ps.transform.position = spikes;
+        Wait(60);
+        System.Console.SetError(stderr);
+        Assert.False(ps.gameObject.activeSelf);
+        Assert.True(Scene.gameover.activeSelf);
+        Assert.Contains("ad would show", log.ToString());
+        Assert.Contains("GAME OVER", Show());
+
+        playerscript old = ps;
+        Do("newgame");
+        Assert.NotSame(old, ps);
+        Assert.True(old == null);
+        Assert.Equal(6, ps.health);
+        Assert.False(Scene.gameover.activeSelf);
+    }
+
+    [Fact]
+    public void MusicPlaysTrackAfterTrackAndTheBossRoomPlaysBossMusic()
+    {
+        Begin(3);
         AudioSource music = Camera.main.transform.GetChild(0).GetComponent<AudioSource>();
+        AudioClip first = music.clip;
+        Assert.True(music.isPlaying);
+        Wait((int)(first.length * 50) - 5);
+        Assert.True(music.isPlaying);
+        Wait(10);
+        Assert.True(music.isPlaying);
         Assert.StartsWith("track", music.clip.name);
         Enter(Room(4));
-        Wait(1);
         Assert.Equal("bosstrack", music.clip.name);
     }
 }
