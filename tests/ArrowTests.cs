@@ -24,7 +24,7 @@ public class ArrowTests
         foreach (RoomManager room in Rooms(1))
         {
             Enter(room);
-            MonsterScript monster = System.Array.Find(Monsters(room), m => m.tag == "monster");
+            MonsterScript monster = System.Array.Find(Monsters(room), m => m.gameObject.tag == "monster");
             if (monster != null)
             {
                 return monster;
