@@ -161,24 +161,15 @@ public class ItemTests
         Enter(shop.GetComponent<RoomManager>());
         Wait(50);
         Assert.Equal(("hammer", "key"), (shop.objspawn.name, shop.objspawn2.name));
-        foreach (var (coins, bought) in new[] { (12, false), (13, true) })
+        foreach (var (slot, coins, bought) in new[] { (1, 12, false), (1, 13, true), (2, 2, false), (2, 3, true) })
         {
             ps.coins = coins;
-            ps.transform.position = shop.objpos.transform.position;
+            ps.transform.position = (slot == 1 ? shop.objpos : shop.objpos2).transform.position;
             Wait(2);
             Enter(shop.GetComponent<RoomManager>());
-            Assert.Equal(bought, shop.objspawn == null);
+            Assert.Equal(bought, (slot == 1 ? shop.objspawn : shop.objspawn2) == null);
         }
-        Assert.Equal((0, 2f), (ps.coins, ps.knockback));
-        foreach (var (coins, bought) in new[] { (2, false), (3, true) })
-        {
-            ps.coins = coins;
-            ps.transform.position = shop.objpos2.transform.position;
-            Wait(2);
-            Enter(shop.GetComponent<RoomManager>());
-            Assert.Equal(bought, shop.objspawn2 == null);
-        }
-        Assert.Equal((0, 1), (ps.coins, ps.keys));
+        Assert.Equal((0, 2f, 1), (ps.coins, ps.knockback, ps.keys));
     }
 
     [Fact]

@@ -22,6 +22,14 @@ public class MonsterTests
         throw new Xunit.Sdk.XunitException("no " + name);
     }
 
+    /// <summary>A new run with the player in floor 1's boss room.</summary>
+    static MonsterScript Boss()
+    {
+        Begin(3);
+        Enter(Room(4));
+        return Monsters(Room(4))[0];
+    }
+
     static void WaitFor(System.Func<bool> done, int frames = 500)
     {
         for (int i = 0; !done(); i++)
@@ -64,11 +72,9 @@ public class MonsterTests
     [Fact]
     public void BossOrbitsSpawnsHasASecondPhaseAndDiesIntoADrop()
     {
-        Begin(3);
+        MonsterScript boss = Boss();
+        RoomManager room = boss.roomscript;
         ps.health = 1000;
-        RoomManager room = Room(4);
-        Enter(room);
-        MonsterScript boss = Monsters(room)[0];
         float turn = boss.orbital.transform.eulerAngles.z;
         WaitFor(() => room.monstercount > 1, 2000);
         Assert.NotEqual(turn, boss.orbital.transform.eulerAngles.z);
@@ -88,10 +94,8 @@ public class MonsterTests
     [Fact]
     public void LaserHurtsAPlayerOnItsBeamUpToTheRoomsEdge()
     {
-        Begin(3);
-        RoomManager room = Room(4);
-        Enter(room);
-        MonsterScript boss = Monsters(room)[0];
+        MonsterScript boss = Boss();
+        RoomManager room = boss.roomscript;
         boss.attack1 = boss.attack2 = boss.ischaser = false;
         boss.transform.position = room.transform.position;
         boss.SetLaserAngleToPlayer();
@@ -133,10 +137,7 @@ public class MonsterTests
     [Fact]
     public void LaserTurnsAcrossZeroAndSettlesOnItsAim()
     {
-        Begin(3);
-        RoomManager room = Room(4);
-        Enter(room);
-        MonsterScript boss = Monsters(room)[0];
+        MonsterScript boss = Boss();
         boss.attack1 = boss.attack2 = false;
         foreach (var (from, to) in new[] { (0f, 300f), (10f, 350f) })
         {
