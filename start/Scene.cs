@@ -197,7 +197,7 @@ public static class Scene
         itemroomscript.items = items;
         RoomManager shop = Room("shop");
         shopManager shopscript = shop.gameObject.AddComponent<shopManager>();
-        shopscript.itemprefabs = items;
+        shopscript.itemprefabs = items[..^3];
         shopscript.dropsprefab = pickups;
         shopscript.objpos = Obj("objpos", shop.gameObject, -3, 0);
         shopscript.objpos2 = Obj("objpos2", shop.gameObject, 3, 0);
