@@ -63,6 +63,8 @@ public static class Game
                 leftfinger = rightfinger = null;
                 Loop.Step();
                 break;
+            case "newgame":
+                break;
             case "show":
                 return Show();
             case "":
