@@ -19,22 +19,19 @@ public class ItemTests
     public void PickupsAreTakenUpToTheirCaps()
     {
         Begin(3);
-        ps.coins = 98;
-        Assert.True(Touch("coin"));
-        Assert.False(Touch("coin"));
-        Assert.Equal(99, ps.coins);
-        ps.keys = 8;
-        Assert.True(Touch("key"));
-        Assert.False(Touch("key"));
-        Assert.Equal(9, ps.keys);
-        ps.health = 5;
-        Assert.True(Touch("heart"));
-        Assert.False(Touch("heart"));
-        Assert.Equal(6, ps.health);
-        ps.shieldhp = 17;
-        Assert.True(Touch("shieldpickup"));
-        Assert.False(Touch("shieldpickup"));
-        Assert.Equal(18, ps.shieldhp);
+        // Each starts one below its cap: coins 99, keys 9, health 6 and shields with health 24.
+        var caps = new (string pickup, System.Action<int> set, System.Func<int> get, int start)[]
+        {
+            ("coin", v => ps.coins = v, () => ps.coins, 98), ("key", v => ps.keys = v, () => ps.keys, 8),
+            ("heart", v => ps.health = v, () => ps.health, 5), ("shieldpickup", v => ps.shieldhp = v, () => ps.shieldhp, 17),
+        };
+        foreach (var (pickup, set, get, start) in caps)
+        {
+            set(start);
+            Assert.True(Touch(pickup));
+            Assert.False(Touch(pickup));
+            Assert.Equal(start + 1, get());
+        }
     }
 
     [Fact]
