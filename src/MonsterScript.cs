@@ -133,9 +133,9 @@ public class MonsterScript : MonoBehaviour
     {
         if (knockback)
         {
-            // knockbackpos is a velocity, so the distance moved is dir times elapsed time until
-            // knockbacktimermax is passed.
-            this.transform.Translate(knockbackpos * Time.deltaTime);
+            // knockbackpos is a velocity in world space, so the distance moved is dir times
+            // elapsed time until knockbacktimermax is passed, whichever way the monster faces.
+            this.transform.Translate(knockbackpos * Time.deltaTime, Space.World);
             knockbacktimer += Time.deltaTime;
             if (knockbacktimer > knockbacktimermax)
             {
@@ -149,8 +149,8 @@ public class MonsterScript : MonoBehaviour
         if (laser != null)
         {
             // Compared as ints so the laser stops turning once within a degree of the target
-            // instead of oscillating around a float value.
-            if ((int)laser.angle != (int)laserangle)
+            // instead of oscillating around a float value; an aim of 360 is the same as 0.
+            if ((int)laser.angle != (int)laserangle % 360)
             {
                 AddLaserAngle(laserspd, laserangle);
             }
@@ -728,8 +728,8 @@ public class MonsterScript : MonoBehaviour
     public void AddLaserAngle(float spd, float angle)
     {
         // Turns the shorter way round: increases when the target is ahead by at most 180 degrees,
-        // otherwise decreases. The angle is kept within 0 to 360.
-        if(angle> laser.angle && angle-laser.angle <= 180)
+        // counted across 0, otherwise decreases. The angle is kept within 0 to 360.
+        if((angle - laser.angle + 360) % 360 <= 180)
         {
             laser.angle += Time.deltaTime*spd;
         }

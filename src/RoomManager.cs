@@ -164,10 +164,11 @@ public class RoomManager : MonoBehaviour
 
                         int droppedItemNumber = Random.Range(0, drops.Length);
                         // Rerolls until it finds an index not flagged 1, so each item drops from a
-                        // boss at most once. itemchecklist must be at least drops.Length long.
+                        // boss at most once while one is left; once all are flagged the first draw
+                        // stands. itemchecklist must be at least drops.Length long.
                         for (int i = 0; i < 1; i++)
                         {
-                            if (checklist.itemchecklist[droppedItemNumber] == 1)
+                            if (checklist.itemchecklist[droppedItemNumber] == 1 && System.Array.IndexOf(checklist.itemchecklist, 0, 0, drops.Length) >= 0)
                             {
                                 droppedItemNumber = Random.Range(0, drops.Length);
 

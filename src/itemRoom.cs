@@ -10,15 +10,16 @@ public class itemRoom : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Rooms in the checklist never repeat an item already marked as 1; the loop below keeps
-        // rerolling until an unmarked one is found, so it never ends once every item is marked.
+        // Rooms in the checklist never repeat an item already marked as 1 while an unmarked one
+        // is left; the loop below rerolls until it finds one. Once every item is marked, the
+        // first draw stands.
         if(notpartofChecklist == false)
         {
             checklist = FindObjectOfType<Itemchecklist>().GetComponent<Itemchecklist>();
             int rand = Random.Range(0, items.Length);
             for (int i = 0; i < 1; i++)
             {
-                if (checklist.itemchecklist[rand] == 1)
+                if (checklist.itemchecklist[rand] == 1 && System.Array.IndexOf(checklist.itemchecklist, 0, 0, items.Length) >= 0)
                 {
                     rand = Random.Range(0, items.Length);
 

@@ -39,10 +39,19 @@ public class ArrowTests
         Begin(3);
         ps.health = 1000;
         MonsterScript monster = Target();
-        float health = monster.health;
+        // Facing left, as a chaser turns with the player on its left, it is pushed along the flight
+        // all the same.
+        Vector3 at = monster.transform.position;
+        monster.ischaser = false;
+        monster.transform.position = ps.transform.position + new Vector3(4, 0, 0);
+        monster.transform.eulerAngles = monster.walkrotation;
+        float health = monster.health, x = monster.transform.position.x;
         Assert.InRange(Shoot(monster), 2, 35);
+        Wait(5);
         Assert.Equal(health - 1, monster.health);
         Assert.Equal(0.1f, monster.knockbacktimermax);
+        Assert.InRange(monster.transform.position.x - x, 0.5f, 1.5f);
+        monster.transform.position = at;
 
         ps.pierce = true;
         ps.StatReset();

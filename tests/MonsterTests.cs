@@ -139,12 +139,15 @@ public class MonsterTests
     {
         MonsterScript boss = Boss();
         boss.attack1 = boss.attack2 = false;
-        foreach (var (from, to) in new[] { (0f, 300f), (10f, 350f) })
+        foreach (var (from, to) in new[] { (0f, 300f), (10f, 350f), (300f, 10f), (350f, 360f) })
         {
             boss.laser.angle = from;
             boss.laserangle = to;
             Wait(100);
-            Assert.Equal((int)to, (int)boss.laser.angle);
+            Assert.Equal((int)to % 360, (int)boss.laser.angle);
+            float settled = boss.laser.angle;
+            Wait(3);
+            Assert.Equal(settled, boss.laser.angle);
         }
     }
 }

@@ -56,6 +56,24 @@ public class RoomTests
     }
 
     [Fact]
+    public async System.Threading.Tasks.Task OnceEveryItemIsGivenBossAndItemRoomsGiveOneAgain()
+    {
+        Begin(5);
+        System.Array.Fill(Object.FindObjectOfType<Itemchecklist>().itemchecklist, 1);
+        RoomManager boss = Room(4), itemroom = Room(2);
+        // Run apart, so a room that never stops rerolling fails the test instead of stalling it.
+        await System.Threading.Tasks.Task.Run(() =>
+        {
+            Clear(boss);
+            Object.Instantiate(itemroom.gameObject);
+            Wait(2);
+        }).WaitAsync(System.TimeSpan.FromSeconds(20));
+        Assert.Contains(Object.FindObjectsOfType<PowerUp>(), p => p.transform.position == boss.droppos.position);
+        Vector3 objpos = itemroom.GetComponent<itemRoom>().objpos.transform.position;
+        Assert.Equal(2, Object.FindObjectsOfType<PowerUp>().Count(p => p.transform.position == objpos));
+    }
+
+    [Fact]
     public void ClearedBossRoomShowsTheLadderThatTakesThePlayerToFloorTwo()
     {
         Begin(3);

@@ -216,6 +216,8 @@ namespace UnityEngine
         internal override void Cloned() => started = false;
     }
 
+    public enum Space { World, Self }
+
     /// <summary>Position and rotation about z follow the parent; scale is left out.</summary>
     public class Transform : Component
     {
@@ -243,7 +245,16 @@ namespace UnityEngine
 
         public void Rotate(Vector3 axis, float angle) => localEuler = new Vector3(Wrap(localEuler.x + axis.x * angle), Wrap(localEuler.y + axis.y * angle), Wrap(localEuler.z + axis.z * angle));
 
-        public void Translate(Vector3 translation) => position += Turn(translation, eulerAngles.z);
+        /// <summary>In self space the turn about z applies and a turn about y mirrors x.</summary>
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        {
+            Vector3 t = relativeTo == Space.World ? translation : Turn(translation, eulerAngles.z);
+            if (relativeTo == Space.Self)
+            {
+                t.x *= Mathf.Cos(eulerAngles.y * Mathf.Deg2Rad);
+            }
+            position += t;
+        }
 
         public void SetParent(Transform p) => SetParent(p, true);
 
