@@ -248,12 +248,12 @@ namespace UnityEngine
         /// <summary>In self space the turn about z applies and a turn about y mirrors x.</summary>
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            Vector3 t = relativeTo == Space.World ? translation : Turn(translation, eulerAngles.z);
             if (relativeTo == Space.Self)
             {
-                t.x *= Mathf.Cos(eulerAngles.y * Mathf.Deg2Rad);
+                translation = Turn(translation, eulerAngles.z);
+                translation.x *= Mathf.Cos(eulerAngles.y * Mathf.Deg2Rad);
             }
-            position += t;
+            position += translation;
         }
 
         public void SetParent(Transform p) => SetParent(p, true);
