@@ -310,9 +310,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public void SetLaserAngleToPlayer()
     {
-        float distance2 = Vector3.Distance(this.transform.position, playercoord.position);
-        float pitagoras2 = Mathf.Abs(playercoord.transform.position.x - this.transform.position.x);
-        float angle = (360 / (2 * Mathf.PI)) * Mathf.Acos(pitagoras2 / distance2);
+        float distance = Vector3.Distance(this.transform.position, playercoord.position);
+        float xdistance = Mathf.Abs(playercoord.transform.position.x - this.transform.position.x);
+        float angle = Mathf.Rad2Deg * Mathf.Acos(xdistance / distance);
         int xdir = 0;
         int ydir = 0;
         if (playercoord.position.x - this.transform.position.x > 0)
@@ -354,9 +354,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public void SetLaserAngleCloseToPlayer()
     {
-        float distance2 = Vector3.Distance(this.transform.position, playercoord.position);
-        float pitagoras2 = Mathf.Abs(playercoord.transform.position.x - this.transform.position.x);
-        float angle = (360 / (2 * Mathf.PI)) * Mathf.Acos(pitagoras2 / distance2);
+        float distance = Vector3.Distance(this.transform.position, playercoord.position);
+        float xdistance = Mathf.Abs(playercoord.transform.position.x - this.transform.position.x);
+        float angle = Mathf.Rad2Deg * Mathf.Acos(xdistance / distance);
         int xdir = 0;
         int ydir = 0;
         if (playercoord.position.x - this.transform.position.x > 0)
@@ -476,26 +476,26 @@ public class MonsterScript : MonoBehaviour
     {
         for (int i = 0; i < shootdir.Length; i++)
         {
-            GameObject foo = null;
+            GameObject freebullet = null;
             for (int j = 0; j < bulletobj.Length; j++)
             {
                 // Takes the first inactive pooled bullet; when all are active the shot is silently
                 // skipped. Setting j to the length ends the search.
                 if (!bulletobj[j].activeSelf)
                 {
-                    foo = bulletobj[j];
+                    freebullet = bulletobj[j];
                     j = bulletobj.Length;
                 }
             }
-            if (foo != null)
+            if (freebullet != null)
             {
-                foo.SetActive(true);
-                foo.GetComponent<enemyBullet>().dmg = shootdmg;
-                foo.GetComponent<enemyBullet>().pierce = pierceshot;
-                foo.GetComponent<enemyBullet>().range = shootrange;
-                foo.GetComponent<enemyBullet>().knockback = shootknockback;
-                foo.transform.position = shootpos.position;
-                foo.GetComponent<enemyBullet>().spd = Random.insideUnitCircle*5;
+                freebullet.SetActive(true);
+                freebullet.GetComponent<enemyBullet>().dmg = shootdmg;
+                freebullet.GetComponent<enemyBullet>().pierce = pierceshot;
+                freebullet.GetComponent<enemyBullet>().range = shootrange;
+                freebullet.GetComponent<enemyBullet>().knockback = shootknockback;
+                freebullet.transform.position = shootpos.position;
+                freebullet.GetComponent<enemyBullet>().spd = Random.insideUnitCircle*5;
             }
         }
     }   
@@ -506,24 +506,24 @@ public class MonsterScript : MonoBehaviour
     {
         for (int i = 0; i < shootdir.Length; i++)
         {
-            GameObject foo = null;
+            GameObject freebullet = null;
             for (int j = 0; j < bulletobj.Length; j++)
             {
                 if (!bulletobj[j].activeSelf)
                 {
-                    foo = bulletobj[j];
+                    freebullet = bulletobj[j];
                     j = bulletobj.Length;
                 }
             }
-            if (foo != null)
+            if (freebullet != null)
             {
-                foo.SetActive(true);
-                foo.GetComponent<enemyBullet>().dmg = shootdmg;
-                foo.GetComponent<enemyBullet>().pierce = pierceshot;
-                foo.GetComponent<enemyBullet>().range = shootrange;
-                foo.GetComponent<enemyBullet>().knockback = shootknockback;
-                foo.transform.position = shootpos.position;
-                foo.GetComponent<enemyBullet>().spd = Random.insideUnitCircle.normalized*3;
+                freebullet.SetActive(true);
+                freebullet.GetComponent<enemyBullet>().dmg = shootdmg;
+                freebullet.GetComponent<enemyBullet>().pierce = pierceshot;
+                freebullet.GetComponent<enemyBullet>().range = shootrange;
+                freebullet.GetComponent<enemyBullet>().knockback = shootknockback;
+                freebullet.transform.position = shootpos.position;
+                freebullet.GetComponent<enemyBullet>().spd = Random.insideUnitCircle.normalized*3;
             }
         }
     }
@@ -531,26 +531,26 @@ public class MonsterScript : MonoBehaviour
     {
         for (int i = 0; i < shootdir.Length; i++)
         {
-            GameObject foo = null;
+            GameObject freebullet = null;
             for (int j = 0; j < bulletobj.Length; j++)
             {
                 if (!bulletobj[j].activeSelf)
                 {
-                    foo = bulletobj[j];
+                    freebullet = bulletobj[j];
                     j = bulletobj.Length;
                 }
             }
-            if (foo != null)
+            if (freebullet != null)
             {
-                foo.SetActive(true);
-                enemyBullet tempscript;
-                tempscript = foo.GetComponent<enemyBullet>();
-                tempscript.dmg = shootdmg;
-                tempscript.pierce = pierceshot;
-                tempscript.range = shootrange;
-                tempscript.knockback = shootknockback;
-                foo.transform.position = shootpos.position;
-                tempscript.spd = shootdir[i];
+                freebullet.SetActive(true);
+                enemyBullet bulletscript;
+                bulletscript = freebullet.GetComponent<enemyBullet>();
+                bulletscript.dmg = shootdmg;
+                bulletscript.pierce = pierceshot;
+                bulletscript.range = shootrange;
+                bulletscript.knockback = shootknockback;
+                freebullet.transform.position = shootpos.position;
+                bulletscript.spd = shootdir[i];
             }
         }
     }
@@ -558,82 +558,82 @@ public class MonsterScript : MonoBehaviour
     {
         for (int i = 0; i < shootdir.Length; i++)
         {
-            GameObject foo = null;
+            GameObject freebullet = null;
             for (int j = 0; j < bulletobj.Length; j++)
             {
                 if (!bulletobj[j].activeSelf)
                 {
-                    foo = bulletobj[j];
+                    freebullet = bulletobj[j];
                     j = bulletobj.Length;
                 }
             }
-            if (foo != null)
+            if (freebullet != null)
             {
-                foo.SetActive(true);
-                enemyBullet tempscript;
-                tempscript = foo.GetComponent<enemyBullet>();
-                tempscript.dmg = shootdmg;
-                tempscript.pierce = pierceshot;
-                tempscript.range = shootrange;
-                tempscript.knockback = shootknockback;
-                foo.transform.position = shootpos.position;
-                tempscript.spd = shootdirx[i];
+                freebullet.SetActive(true);
+                enemyBullet bulletscript;
+                bulletscript = freebullet.GetComponent<enemyBullet>();
+                bulletscript.dmg = shootdmg;
+                bulletscript.pierce = pierceshot;
+                bulletscript.range = shootrange;
+                bulletscript.knockback = shootknockback;
+                freebullet.transform.position = shootpos.position;
+                bulletscript.spd = shootdirx[i];
             }
         }
     }
     public void ShootatPlayer()
     {
-        GameObject foo = null;
+        GameObject freebullet = null;
         for (int i = 0; i < bulletobj.Length; i++)
         {
             if (!bulletobj[i].activeSelf)
             {
-                foo = bulletobj[i];
+                freebullet = bulletobj[i];
                 i = bulletobj.Length;
             }
         }
-        if (foo != null)
+        if (freebullet != null)
         {
             // Speed is shotspd regardless of distance; if the player stands on shootpos the
             // normalised vector is zero and the bullet does not move.
             Vector3 direction = (playercoord.transform.position - shootpos.position).normalized * shotspd;
-            foo.SetActive(true);
-            enemyBullet tempscript;
-            tempscript = foo.GetComponent<enemyBullet>();
-            tempscript.dmg = shootdmg;
-            tempscript.pierce = pierceshot;
-            tempscript.range = shootrange;
-            tempscript.knockback = shootknockback;
-            foo.transform.position = shootpos.position;
-            tempscript.spd = new Vector2(direction.x,direction.y);
+            freebullet.SetActive(true);
+            enemyBullet bulletscript;
+            bulletscript = freebullet.GetComponent<enemyBullet>();
+            bulletscript.dmg = shootdmg;
+            bulletscript.pierce = pierceshot;
+            bulletscript.range = shootrange;
+            bulletscript.knockback = shootknockback;
+            freebullet.transform.position = shootpos.position;
+            bulletscript.spd = new Vector2(direction.x,direction.y);
         }
     }
     public void Shoot2()
     {
         for (int i = 0; i < shootdir2.Length; i++)
         {
-            GameObject foo = null;
+            GameObject freebullet = null;
             for (int j = 0; j < bulletobj.Length; j++)
             {
                 if (!bulletobj[j].activeSelf)
                 {
-                    foo = bulletobj[j];
+                    freebullet = bulletobj[j];
                     j = bulletobj.Length;
                 }
             }
-            if (foo != null)
+            if (freebullet != null)
             {
-                foo.SetActive(true);
-                enemyBullet tempscript;
-                tempscript = foo.GetComponent<enemyBullet>();
-                tempscript.dmg = shootdmg;
-                tempscript.pierce = pierceshot;
-                tempscript.range = shootrange;
-                tempscript.knockback = shootknockback;
+                freebullet.SetActive(true);
+                enemyBullet bulletscript;
+                bulletscript = freebullet.GetComponent<enemyBullet>();
+                bulletscript.dmg = shootdmg;
+                bulletscript.pierce = pierceshot;
+                bulletscript.range = shootrange;
+                bulletscript.knockback = shootknockback;
                 // Unlike the other shoot methods this fires from the monster's own position, not
                 // shootpos.
-                foo.transform.position = this.transform.position;
-                tempscript.spd = shootdir2[i];
+                freebullet.transform.position = this.transform.position;
+                bulletscript.spd = shootdir2[i];
             }
         }
     }
