@@ -21,8 +21,8 @@ public class crateScript : MonoBehaviour
         {
             Debug.Log("droped");
             // Integer Range excludes its maximum, so every drops index can be chosen.
-            var tmp = Instantiate(drops[Random.Range(0, drops.Length)]);
-            tmp.transform.position = transform.position;
+            var drop = Instantiate(drops[Random.Range(0, drops.Length)]);
+            drop.transform.position = transform.position;
         }
 
         Destroy(this.gameObject);

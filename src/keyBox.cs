@@ -38,39 +38,39 @@ public class keyBox : MonoBehaviour
     {
         // Roll is 1 to 100, since the int upper bound is exclusive. A threshold of 30 passes on
         // rolls 1 to 29, so 29%. A threshold of 1 or less never drops, and 101 always does.
-        int temptemp = Random.Range(1,101);
-        if (temptemp < dropchance)
+        int roll = Random.Range(1,101);
+        if (roll < dropchance)
         {
             // drops must not be empty.
-            GameObject temp = Instantiate(drops[Random.Range(0, drops.Length)]);
-            temp.transform.position = droppos.transform.position;
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
+            GameObject drop = Instantiate(drops[Random.Range(0, drops.Length)]);
+            drop.transform.position = droppos.transform.position;
+            drop.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
         }
         // Every check reuses the one roll, so a higher threshold always passes when a lower one
         // does. The item count is how many thresholds exceed the roll.
-        if (temptemp < dropchance2)
+        if (roll < dropchance2)
         {
-            GameObject temp = Instantiate(drops[Random.Range(0, drops.Length)]);
-            temp.transform.position = droppos.transform.position;
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
+            GameObject drop = Instantiate(drops[Random.Range(0, drops.Length)]);
+            drop.transform.position = droppos.transform.position;
+            drop.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
         }
-        if (temptemp < dropchance3)
+        if (roll < dropchance3)
         {
-            GameObject temp = Instantiate(drops[Random.Range(0, drops.Length)]);
-            temp.transform.position = droppos.transform.position;
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
+            GameObject drop = Instantiate(drops[Random.Range(0, drops.Length)]);
+            drop.transform.position = droppos.transform.position;
+            drop.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
         }
-        if (temptemp < dropchance4)
+        if (roll < dropchance4)
         {
-            GameObject temp = Instantiate(drops[Random.Range(0, drops.Length)]);
-            temp.transform.position = droppos.transform.position;
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
+            GameObject drop = Instantiate(drops[Random.Range(0, drops.Length)]);
+            drop.transform.position = droppos.transform.position;
+            drop.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
         }
-        if (temptemp < dropchance5)
+        if (roll < dropchance5)
         {
-            GameObject temp = Instantiate(drops[Random.Range(0, drops.Length)]);
-            temp.transform.position = droppos.transform.position;
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
+            GameObject drop = Instantiate(drops[Random.Range(0, drops.Length)]);
+            drop.transform.position = droppos.transform.position;
+            drop.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-20f, 20f), 5));
         }
     }
     private void OnCollisionStay2D(Collision2D coll)
