@@ -40,7 +40,7 @@ public class LeftJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPoi
             bgImage.rectTransform.GetWorldCorners(fourCornersArray);
             // World corner 3 is the bottom-right corner. The pivot is moved there and the position
             // set to the same point, so the background does not jump.
-            bgImageStartPosition = (Vector2)fourCornersArray[3];
+            bgImageStartPosition = fourCornersArray[3];
 
             bgImage.rectTransform.pivot = new Vector2(1, 0);
             bgImage.rectTransform.anchorMin = new Vector2(0, 0);
@@ -81,7 +81,7 @@ public class LeftJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPoi
             {
                 // The joystick follows the finger only while the touch lies beyond the clamped
                 // ring.
-                Vector3 newPosition = (Vector3)bgImage.rectTransform.position;
+                Vector3 newPosition = bgImage.rectTransform.position;
                 newPosition.x += (ped.delta.x);
                 newPosition.y += (ped.delta.y);
 

@@ -281,9 +281,7 @@ public class playerscript : MonoBehaviour
 
         leftJoystickInput = leftJoystick.GetInputDirection();
         rightJoystickInput = rightJoystick.GetInputDirection();
-        float rjx = leftJoystickInput.x;
-        float rjy = leftJoystickInput.y;
-        float rx = rightJoystickInput.x;
+        float lx = leftJoystickInput.x;
         float ry = rightJoystickInput.y;
 
         if(rightJoystickInput != Vector3.zero){
@@ -325,7 +323,7 @@ public class playerscript : MonoBehaviour
             
             rb.transform.Translate(leftJoystickInput.normalized * Time.fixedDeltaTime * movspd);
            
-                if(rjx<0){
+                if(lx<0){
             band1.SetActive(true);
             band2.SetActive(true);
             band11.SetActive(false);
