@@ -252,9 +252,9 @@ public class MapManager : MonoBehaviour
             }
         }
         map[5, 5] = 1;
-        // The i--, i++ step leaves i unchanged, so the loop only advances when a room is placed;
-        // it adds numrooms + 1 rooms besides the start room.
-        for (int i = 0; i < numrooms + 1; i--, i++)
+        // The loop only advances when a room is placed; it adds numrooms + 1 rooms besides the
+        // start room.
+        for (int i = 0; i < numrooms + 1;)
         {
             // Range(1, 10) yields 1 to 9, keeping a border of empty cells so the neighbour checks
             // at plus and minus 1 stay inside the 11 x 11 grid.
@@ -296,7 +296,7 @@ public class MapManager : MonoBehaviour
         }
         // Places exactly four special rooms, in order item (2), shop (3), boss (4) and special
         // (5), since each success adds i to 2 and then advances i.
-        for (int i = 0; i < 4; i--, i++)
+        for (int i = 0; i < 4;)
         {
             int y = UnityEngine.Random.Range(1, 10);
             int x = UnityEngine.Random.Range(1, 10);            
